@@ -1,0 +1,6 @@
+using System.Windows;
+
+namespace RDP_Fixer {
+    public partial class App : Application {
+    }
+}
