@@ -9,9 +9,8 @@ namespace RDP_Fixer {
         public MainWindow() {
             InitializeComponent();
 
-            // Environment.CommandLine holds the executable path, possibly quoted and followed by
-            // arguments; trimming quotes and spaces leaves a path whose folder is the default.
-            edFolder.Text = Path.GetDirectoryName(Environment.CommandLine.Trim(' ', '\"'));
+            // The program's own folder, from its path without the arguments, is the default.
+            edFolder.Text = Path.GetDirectoryName(Environment.GetCommandLineArgs()[0]);
         }
 
         private void btSelectFolder_Click(object sender, RoutedEventArgs e) {
