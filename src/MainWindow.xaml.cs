@@ -40,8 +40,12 @@ namespace RDP_Fixer {
             if ((s == null) || (s.Length < 1))
                 return;
 
-            foreach (string fp in s)
-                ProcessRDP(fp);
+            try {
+                foreach (string fp in s)
+                    ProcessRDP(fp);
+            } catch (Exception E) {
+                txtNotes.Text += Environment.NewLine + E.Message;
+            }
         }
 
         private void btProcessFolder_Click(object sender, RoutedEventArgs e) {
